@@ -780,7 +780,7 @@ namespace TextViewer
 			Pages = lstTemporaryPages;
 			progress.nProgress = progress.nTotal;
 		}
-		public void RecalculatePages(bool keepAnchor = true)
+		public void RecalculatePages(bool force = true)
 		{
 			// With no client area or no real content, the previous Pages stay as they are.
 			if (ClientSize.Width == 0 || ClientSize.Height == 0)
@@ -811,7 +811,7 @@ namespace TextViewer
 				OnPageCountChanged(args);
 				diablePageSet = false;
 			}
-			if (keepAnchor)
+			if (force)
 				ShowAnchor(lpOldAnchor);
 		}
 		#endregion
