@@ -187,6 +187,7 @@ namespace TextViewer
 			OpenItem = bm.Path;
 			PageAnchor = bm.Anchor;
 			Encoding = bm.Encoding;
+			DialogResult = DialogResult.OK;
 			Close();
 		}
 

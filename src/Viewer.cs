@@ -701,7 +701,8 @@ namespace TextViewer
             optDlg.font = mainView.Font;
             optDlg.bGuideline = mainView.Guideline;
 
-            optDlg.GuidelinePen = mainView.GuidelinePen;
+            // A copy, so that a change in the dialog shows as a different pen below.
+            optDlg.GuidelinePen = new CustomPen(mainView.GuidelinePen.Style, mainView.GuidelinePen.Width, mainView.GuidelinePen.PenColor);
             optDlg.fLineGap = mainView.LineGap;
 
             // The dialog result is not checked, so whatever the dialog holds when it closes is
@@ -1275,6 +1276,16 @@ namespace TextViewer
 
         private void mainView_MouseDown(object sender, MouseEventArgs e)
         {
+            if (e.Button != MouseButtons.Left) return;
+
+            for (int i = 0; i < EventAreas.Length; i++)
+            {
+                if (EventAreas[i].Contains(e.Location))
+                {
+                    EventAreaHandlers[i]();
+                    return;
+                }
+            }
         }
 
         private void mainView_MouseClick(object sender, MouseEventArgs e)

@@ -90,4 +90,59 @@ public class ViewerTests
 			again.Close();
 		}
 	}
+
+	[Fact]
+	public void LeftClickInTheSideStripsTurnsPages()
+	{
+		Ui.NewHome();
+		using (Viewer v = Open(Ui.LinesFile(500)))
+		{
+			TextView view = Ui.Field<TextView>(v, "mainView");
+			int middle = view.ClientSize.Height / 2;
+			Ui.Call(view, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, view.ClientSize.Width - 5, middle, 0));
+			Assert.Equal(1, view.Page);
+			Ui.Call(view, "OnMouseDown", new MouseEventArgs(MouseButtons.Right, 1, view.ClientSize.Width - 5, middle, 0));
+			Assert.Equal(1, view.Page);
+			Ui.Call(view, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 5, middle, 0));
+			Assert.Equal(0, view.Page);
+			v.Close();
+		}
+	}
+
+	[Fact]
+	public void OpenButtonOfTheBookmarkDialogGoesToTheBookmark()
+	{
+		Ui.NewHome();
+		using (Viewer v = Open(Ui.LinesFile(500)))
+		{
+			TextView view = Ui.Field<TextView>(v, "mainView");
+			view.Page = 3;
+			Ui.Key(v, Keys.B);
+			Ui.Key(v, Keys.Home);
+			Ui.Modal<BookmarkDialog>(() => Ui.Key(v, Keys.F3), d =>
+			{
+				Ui.Field<ListView>(d, "lvBookmark").Items[0].Selected = true;
+				Ui.Field<Button>(d, "btnOpenBM").PerformClick();
+			});
+			Assert.Equal(3, view.Page);
+			v.Close();
+		}
+	}
+
+	[Fact]
+	public void GuidelineChangedInOptionsIsDrawnAtOnce()
+	{
+		Ui.NewHome();
+		using (Viewer v = Open(Ui.LinesFile(50)))
+		{
+			TextView view = Ui.Field<TextView>(v, "mainView");
+			Ui.Modal<OptionDialog>(() => Ui.Key(v, Keys.F10), d =>
+			{
+				Ui.Field<ComboBox>(d, "cbGuideLineStyle").SelectedItem = CustomPen.PenStyle.Dot;
+				Ui.Field<Button>(d, "btnApply").PerformClick();
+			});
+			Assert.Equal(System.Drawing.Drawing2D.DashStyle.Dot, Ui.Field<Pen>(view, "penGuideline").DashStyle);
+			v.Close();
+		}
+	}
 }
