@@ -1378,7 +1378,7 @@ namespace TextViewer
         private Axis axis;
         private Tick tick;
         /// <summary>
-        /// Distance from the thumb centre to the grab point, set on mouse down and used for the
+        /// Distance from the grab point to the thumb centre, set on mouse down and used for the
         /// whole drag.
         /// </summary>
         SizeF sizeTrackOffset = new SizeF(0.0F, 0.0F);
@@ -1595,8 +1595,8 @@ namespace TextViewer
                     PointF pos = this.AxisBar.PointOfValue(this.Value);
 
                     sizeTrackOffset = new SizeF(
-                        e.Location.X - pos.X,
-                        e.Location.Y - pos.Y);
+                        pos.X - e.Location.X,
+                        pos.Y - e.Location.Y);
                     bButtonDragging = true;
                     TrackButton.Highlight = true;
                     return;

@@ -423,7 +423,7 @@ namespace TextViewer
 				{
 					int selfStart = highlighters[i].order;
 					int selfEnding = highlighters[i].order + highlighters[i].length;
-					if (selfStart <= start && start <= selfEnding)
+					if (selfStart < start && start <= selfEnding)
 					{
 						if (ending < selfEnding)
 						{
@@ -605,10 +605,13 @@ namespace TextViewer
 					return "";
 				string s = "";
 				PageInfo pi = Pages[Page];
-				// The first line contributes text from the page's start order. Middle lines add a
-				// line break after each, and the end line contributes its prefix only when
-				// End.Order is non-zero.
-				s = Lines[pi.Begin.Line].Line.Substring(pi.Begin.Order);
+				// A page inside one line gives just its part of that line. Otherwise the first line
+				// contributes text from the page's start order, each line up to the end line adds a
+				// line break after it, and the end line contributes its prefix only when End.Order
+				// is non-zero.
+				if (pi.Begin.Line == pi.End.Line)
+					return Lines[pi.Begin.Line].Line.Substring(pi.Begin.Order, pi.End.Order - pi.Begin.Order);
+				s = Lines[pi.Begin.Line].Line.Substring(pi.Begin.Order) + "\r\n";
 				for (int i = pi.Begin.Line + 1; i < pi.End.Line; i++)
 				{
 					s += Lines[i].Line + "\r\n";
@@ -782,14 +785,15 @@ namespace TextViewer
 		}
 		public void RecalculatePages(bool force = true)
 		{
-			// With no client area or no real content, the previous Pages stay as they are.
+			// With no client area, or with no real content while the constructor's empty page is
+			// still in place, the previous Pages stay as they are.
 			if (ClientSize.Width == 0 || ClientSize.Height == 0)
 				return;
 			if (Lines == null)
 				return;
 			if (Lines.Length == 0)
 				return;
-			if (Lines.Length == 1 && Lines[0].Line.Length == 0)
+			if (Lines.Length == 1 && Lines[0].Line.Length == 0 && Pages[PageCount - 1].End.Line == 0)
 				return;
 
 			int nPageCountOld = PageCount;
@@ -883,7 +887,7 @@ namespace TextViewer
 				else //size.Width <= x
 				{
 					//那么往前逐步增加要渲染的字符个数
-					while (size.Width < x && idx < txt.Length - 1)
+					while (size.Width < x && idx < txt.Length)
 					{
 						idx++;
 						size = g.MeasureString(txt.Substring(0, idx), Font, (int)renderedWidth, MyStringFormat);
@@ -964,7 +968,7 @@ namespace TextViewer
 		/// <returns>行内容</returns>
 		public string GetLine(int i)
 		{
-			if (i <= 0 || i > Lines.Length)
+			if (i < 0 || i >= Lines.Length)
 				return "";
 			return Lines[i].Line;
 		}
@@ -1059,7 +1063,8 @@ namespace TextViewer
 			PageInfo pi = Pages[Page];
 			LineInfo li = Lines[pi.Begin.Line];
 			//渲染首行
-			for (int i = pi.BeginRecapLineIndex; i < li.recapLineCount; i++)
+			int firstLineEnd = pi.Begin.Line == pi.End.Line ? pi.EndRecapLineCount : li.recapLineCount;
+			for (int i = pi.BeginRecapLineIndex; i < firstLineEnd; i++)
 			{
 				RenderLine(g, rcView, pos, li, i);
 				pos.Y += li.recapedLineSize[i].Height;
@@ -1075,7 +1080,7 @@ namespace TextViewer
 				}
 			}
 			//渲染最后一行（有可能折行）
-			if (pi.EndRecapLineCount > 0)
+			if (pi.EndRecapLineCount > 0 && pi.Begin.Line != pi.End.Line)
 			{
 				li = Lines[pi.End.Line];
 				for (int i = 0; i < pi.EndRecapLineCount; i++)
@@ -1361,7 +1366,7 @@ namespace TextViewer
 					highlightedLines.Add(lp.Line);
 					lp.Line++; lp.Order = 0;
 					len -= lineEnd;
-				} while (lp.Line < TotalLineCount && Lines[lp.Line].Line.Length > lp.Order + len);
+				} while (len > 0 && lp.Line < TotalLineCount);
 			}
 			InvalidateRender();
 		}

@@ -1,0 +1,160 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using TextViewer;
+using Xunit;
+
+/// <summary>The page view on its own: 400x300, LineGap 5, as in the viewer.</summary>
+public class TextViewTests : IDisposable
+{
+	readonly Form host = new Form { ClientSize = new Size(400, 300) };
+	readonly TextView view = new TextView { Size = new Size(400, 300), LineGap = 5, ForeColor = Color.Black };
+
+	public TextViewTests()
+	{
+		host.Controls.Add(view);
+		host.Show();
+	}
+
+	public void Dispose()
+	{
+		host.Dispose();
+	}
+
+	void Show(params string[] lines)
+	{
+		LinkedBlockList<string> list = new LinkedBlockList<string>(64);
+		foreach (string l in lines)
+			list.Add(l);
+		view.SetContents(list);
+	}
+
+	float RowHeight()
+	{
+		using (Graphics g = view.CreateGraphics())
+			return g.MeasureString(" ", view.Font).Height + view.LineGap;
+	}
+
+	/// <summary>The lowest pixel row of a page drawn in anything but the background.</summary>
+	int LowestInk(int page)
+	{
+		using (Bitmap bmp = view.RenderPage(page))
+		{
+			for (int y = bmp.Height - 1; y >= 0; y--)
+				for (int x = 0; x < bmp.Width; x++)
+					if (bmp.GetPixel(x, y).ToArgb() != view.BackColor.ToArgb())
+						return y;
+		}
+		return -1;
+	}
+
+	[Fact]
+	public void PageTextBreaksEveryLine()
+	{
+		Show("alpha", "beta", "gamma");
+		Assert.Equal("alpha\r\nbeta\r\ngamma\r\n", view.PageText);
+	}
+
+	[Fact]
+	public void APageInsideOneLongLineHoldsOnlyItsOwnPart()
+	{
+		float row = RowHeight();
+		view.Height = (int)(row * 10.5f);
+		view.Guideline = false;
+		string line = string.Concat(Enumerable.Range(0, 600).Select(i => "word "));
+		Show(line);
+		Assert.True(view.PageCount > 2);
+
+		view.Page = 1;
+		Assert.Equal(line.Substring(view.PageAnchor.Order, view.PageEnd.Order - view.PageAnchor.Order), view.PageText);
+		Assert.True(LowestInk(1) < row * 10, "a row of the next page is drawn at the bottom");
+	}
+
+	[Fact]
+	public void GetLineGivesTheFirstAndLastLine()
+	{
+		Show("alpha", "beta", "gamma");
+		Assert.Equal("alpha", view.GetLine(0));
+		Assert.Equal("gamma", view.GetLine(2));
+		Assert.Equal("", view.GetLine(3));
+	}
+
+	[Fact]
+	public void AnEmptyFileAfterAnotherHasOnePage()
+	{
+		Show(Enumerable.Range(1, 500).Select(i => "Line " + i).ToArray());
+		view.Page = view.PageCount - 1;
+		Application.DoEvents();
+		Show();
+		Assert.Equal(1, view.PageCount);
+		view.RenderPage(view.Page).Dispose();
+	}
+
+	[Fact]
+	public void HighlightStaysOnTheMatchAndClearsAtALineStart()
+	{
+		view.Guideline = false;
+		Show(Enumerable.Range(1, 50).Select(i => "Line " + i).ToArray());
+		view.Highlight(new LinePoint(0, 0), 4, Color.Red);
+		Assert.Single(Ui.Field<HashSet<int>>(view, "highlightedLines"));
+
+		Func<bool> red = () =>
+		{
+			using (Bitmap bmp = view.RenderPage(0))
+				for (int y = 0; y < bmp.Height; y++)
+					for (int x = 0; x < bmp.Width; x++)
+						if (bmp.GetPixel(x, y).ToArgb() == Color.Red.ToArgb())
+							return true;
+			return false;
+		};
+		Assert.True(red());
+		view.ClearAllHighlight();
+		Assert.False(red());
+	}
+
+	[Fact]
+	public void AClickOnALastCharacterPointsAtIt()
+	{
+		Show("first", "x", "abc", "last");
+		float row = RowHeight();
+		Assert.Equal(new LinePoint(1, 0), view.PointToLine(new Point(2, (int)(row * 1.5f))));
+
+		float ab, abc;
+		using (Graphics g = view.CreateGraphics())
+		{
+			ab = g.MeasureString("ab", view.Font).Width;
+			abc = g.MeasureString("abc", view.Font).Width;
+		}
+		Assert.Equal(new LinePoint(2, 2), view.PointToLine(new Point((int)((ab + abc) / 2), (int)(row * 2.5f))));
+	}
+}
+
+public class TrackBarTests
+{
+	[Fact]
+	public void PressingAndReleasingTheThumbKeepsTheValue()
+	{
+		using (Form host = new Form())
+		{
+			CustomTrackBar bar = new CustomTrackBar
+			{
+				Orientation = CustomTrackBar.BarOrientation.TopToBottom,
+				Size = new Size(24, 300),
+				TrackerSize = 18,
+				TrackerThickness = 8,
+				Maximum = 1,
+				Value = 1
+			};
+			host.Controls.Add(bar);
+			host.Show();
+
+			Rectangle thumb = bar.TrackButton.GetBound();
+			Point grab = new Point(thumb.X + thumb.Width / 2, thumb.Y + thumb.Height / 2 - 1);
+			Ui.Call(bar, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, grab.X, grab.Y, 0));
+			Ui.Call(bar, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, grab.X, grab.Y, 0));
+			Assert.Equal(1, bar.Value);
+		}
+	}
+}
