@@ -77,4 +77,22 @@ public class SettingTests
 		Assert.Empty(new ViewerSetting(file).FileHistories);
 		Assert.Empty(new ViewerSetting(file).Bookmarks);
 	}
+
+	[Fact]
+	public void TheAutoSaveWritesAFirstChangeAtOnce()
+	{
+		string file = TempFile();
+		ViewerSetting setting = new ViewerSetting(file);
+		setting.StartAutoSave();
+		try
+		{
+			setting.SetLastest("/a/one.txt");
+			System.Threading.Thread.Sleep(600);
+			Assert.Equal("/a/one.txt", new ViewerSetting(file).GetLast().Path);
+		}
+		finally
+		{
+			setting.EndAutoSave();
+		}
+	}
 }

@@ -73,6 +73,16 @@ static class Ui
 		Assert.True(ran, typeof(T).Name + " was not shown");
 	}
 
+	/// <summary>Runs open and answers the message box it shows, which must say text.</summary>
+	public static void Answer(Action open, string text, string button)
+	{
+		Modal<Form>(open, box =>
+		{
+			Assert.Equal(text, Field<string>(box, "msgbox_text"));
+			box.Controls.OfType<Button>().First(b => b.Text.Replace("&", "") == button).PerformClick();
+		});
+	}
+
 	public static void Key(TextViewer.Viewer v, Keys key)
 	{
 		Call(v, "mainView_KeyDown", Field<TextViewer.TextView>(v, "mainView"), new KeyEventArgs(key));

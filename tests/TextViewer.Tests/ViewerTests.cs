@@ -74,19 +74,17 @@ public class ViewerTests
 		string file = Ui.LinesFile(500);
 		using (Viewer v = Open(file))
 		{
+			v.Size = new Size(420, 640);
 			Ui.Key(v, Keys.PageDown);
 			v.Close();
 		}
 		Viewer again = null;
-		Ui.Modal<Form>(() => again = Open(null), box =>
-		{
-			Assert.Equal("Open the last file again?", Ui.Field<string>(box, "msgbox_text"));
-			box.Controls.OfType<Button>().First(b => b.Text.Replace("&", "") == "Yes").PerformClick();
-		});
+		Ui.Answer(() => again = Open(null), "Open the last file again?", "Yes");
 		using (again)
 		{
 			Assert.Equal("sample.txt - Text Viewer", again.Text);
 			Assert.Equal(1, Ui.Field<TextView>(again, "mainView").Page);
+			Assert.Equal(new Size(420, 640), again.Size);
 			again.Close();
 		}
 	}
@@ -142,6 +140,198 @@ public class ViewerTests
 				Ui.Field<Button>(d, "btnApply").PerformClick();
 			});
 			Assert.Equal(System.Drawing.Drawing2D.DashStyle.Dot, Ui.Field<Pen>(view, "penGuideline").DashStyle);
+			v.Close();
+		}
+	}
+
+	[Fact]
+	public void PagesTurnByKeysWheelButtonsPageBoxAndTrackBar()
+	{
+		Ui.NewHome();
+		using (Viewer v = Open(Ui.LinesFile(1000)))
+		{
+			TextView view = Ui.Field<TextView>(v, "mainView");
+			Ui.Key(v, Keys.PageDown);
+			Ui.Key(v, Keys.Space);
+			Ui.Key(v, Keys.Up);
+			Assert.Equal(1, view.Page);
+			Ui.Key(v, Keys.Down | Keys.Control);
+			Assert.Equal(11, view.Page);
+			Ui.Key(v, Keys.Up | Keys.Control);
+			Ui.Key(v, Keys.Up | Keys.Control);
+			Assert.Equal(0, view.Page);
+			Ui.Key(v, Keys.End);
+			Assert.Equal(view.PageCount - 1, view.Page);
+			Ui.Key(v, Keys.Home);
+			Ui.Call(v, "OnMouseWheel", new MouseEventArgs(MouseButtons.None, 0, 0, 0, -120));
+			Assert.Equal(1, view.Page);
+			Ui.Field<Button>(v, "btnNext").PerformClick();
+			Ui.Field<Button>(v, "btnNext").PerformClick();
+			Ui.Field<Button>(v, "btnPrev").PerformClick();
+			Assert.Equal(2, view.Page);
+			Ui.Field<NumericUpDown>(v, "udPage").Value = 5;
+			Assert.Equal(4, view.Page);
+			Ui.Field<CustomTrackBar>(v, "tbPage").Value = 7;
+			Assert.Equal(7, view.Page);
+			Assert.Equal("8", Ui.Field<Label>(v, "lblPageDisplay").Text);
+			Assert.Equal("/ " + view.PageCount, Ui.Field<Label>(v, "lblPages").Text);
+
+			Button next = Ui.Field<Button>(v, "btnNext");
+			Ui.Call(v, "btnNext_MouseDown", next, new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0));
+			System.DateTime until = System.DateTime.Now.AddMilliseconds(1300);
+			while (System.DateTime.Now < until)
+				Application.DoEvents();
+			Ui.Call(v, "btnNext_MouseUp", next, new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0));
+			Assert.Equal(9, view.Page);
+			v.Close();
+		}
+	}
+
+	[Fact]
+	public void FindGoesToEachHitAndAsksAtTheEnd()
+	{
+		Ui.NewHome();
+		using (Viewer v = Open(Ui.LinesFile(500)))
+		{
+			TextView view = Ui.Field<TextView>(v, "mainView");
+			TextBox find = Ui.Field<TextBox>(v, "tbFind");
+			Ui.Key(v, Keys.F | Keys.Control);
+			Assert.True(Ui.Field<Panel>(v, "panelFind").Visible);
+
+			find.Text = "Line 30";
+			Ui.Call(v, "tbFind_KeyDown", find, new KeyEventArgs(Keys.Return));
+			Assert.Equal(new LinePoint(29, 0), (LinePoint)find.Tag);
+			Ui.Field<Button>(v, "btnFindNext").PerformClick();
+			Ui.Field<Button>(v, "btnFindNext").PerformClick();
+			Assert.Equal(new LinePoint(300, 0), (LinePoint)find.Tag);
+			Assert.Equal(view.GetPage(new LinePoint(300, 0)), view.Page);
+			Assert.Contains(300, Ui.Field<System.Collections.Generic.HashSet<int>>(view, "highlightedLines"));
+			Ui.Field<Button>(v, "btnFindPrev").PerformClick();
+			Assert.Equal(new LinePoint(299, 0), (LinePoint)find.Tag);
+
+			find.Text = "Line 500";
+			Ui.Call(v, "tbFind_KeyDown", find, new KeyEventArgs(Keys.Return));
+			Ui.Answer(() => Ui.Field<Button>(v, "btnFindNext").PerformClick(),
+				"Nothing more was found. Search again from the start?", "Yes");
+			Assert.Equal(new LinePoint(499, 0), (LinePoint)find.Tag);
+			Ui.Answer(() => Ui.Field<Button>(v, "btnFindPrev").PerformClick(),
+				"Nothing more was found. Search again from the end?", "No");
+			v.Close();
+		}
+	}
+
+	[Fact]
+	public void OptionsDecodeAgainAndApplyGapAndColour()
+	{
+		Ui.NewHome();
+		string file = System.IO.Path.Combine(Ui.TempDir(), "latin.txt");
+		System.IO.File.WriteAllBytes(file, System.Text.Encoding.GetEncoding(28591).GetBytes(
+			string.Join("\n", Enumerable.Range(1, 300).Select(i => "caf\u00e9 " + i))));
+		using (Viewer v = Open(file))
+		{
+			TextView view = Ui.Field<TextView>(v, "mainView");
+			int pages = view.PageCount;
+			Assert.NotEqual("caf\u00e9 1", view.GetLine(0));
+			Ui.Modal<OptionDialog>(() => Ui.Key(v, Keys.F10), d =>
+			{
+				ComboBox encodings = Ui.Field<ComboBox>(d, "cbEncoding");
+				encodings.SelectedItem = encodings.Items.Cast<OptionDialog.EncodingItem>().First(i => i.CodePage == 28591);
+				Ui.Field<NumericUpDown>(d, "udLineGap").Value = 15;
+				Ui.Field<ColorDialog>(d, "cdColor").Color = Color.Red;
+				Ui.Field<Button>(d, "btnApply").PerformClick();
+			});
+			Assert.Equal("caf\u00e9 1", view.GetLine(0));
+			Assert.True(view.PageCount > pages);
+			Assert.Equal(Color.Red.ToArgb(), view.ForeColor.ToArgb());
+
+			Ui.Modal<OptionDialog>(() => Ui.Key(v, Keys.F10), d =>
+			{
+				Ui.Field<NumericUpDown>(d, "udLineGap").Value = 0;
+				Ui.Call(d, "btnReset_Click", d, System.EventArgs.Empty);
+				Ui.Field<Button>(d, "btnApply").PerformClick();
+			});
+			Assert.Equal(15f, view.LineGap);
+			v.Close();
+		}
+		ViewerSetting saved = new ViewerSetting(System.IO.Path.Combine(
+			System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData), "TextViewer", "TextViewer.xml"));
+		Assert.Equal(28591, saved.GetHistory(file).Encoding);
+		Assert.Equal(15f, saved.GlobalSetting.LineGap);
+	}
+
+	[Fact]
+	public void CopiesThePageAndFromTheRightClickMenuALineOrABookmark()
+	{
+		Ui.NewHome();
+		using (Viewer v = Open(Ui.LinesFile(50)))
+		{
+			TextView view = Ui.Field<TextView>(v, "mainView");
+			Ui.Key(v, Keys.C | Keys.Control);
+			Assert.Equal(view.PageText, Clipboard.GetText());
+			Assert.True(Clipboard.ContainsImage());
+
+			MenuItem item = new ContextMenu().MenuItems.Add("Copy Line");
+			item.Tag = new LinePoint(2, 0);
+			Ui.Call(v, "mainView_CopyLine", item, System.EventArgs.Empty);
+			Assert.Equal("Line 3", Clipboard.GetText());
+
+			item = new ContextMenu().MenuItems.Add("Add Bookmark Here");
+			item.Tag = new LinePoint(4, 0);
+			Ui.Call(v, "mainView_AddBookmarkAt", item, System.EventArgs.Empty);
+			Assert.Equal(new[] { new LinePoint(4, 0) }, Ui.Field<ViewerSetting>(v, "setting").GetBookmarksInFile(Ui.Field<string>(v, "currentFilePath")));
+			v.Close();
+		}
+	}
+
+	[Fact]
+	public void ADroppedFileOpensAndTwoAreRefused()
+	{
+		Ui.NewHome();
+		using (Viewer v = Open(null))
+		{
+			string file = Ui.LinesFile(10, "dropped.txt");
+			DataObject one = new DataObject(DataFormats.FileDrop, new[] { file });
+			DragEventArgs two = new DragEventArgs(new DataObject(DataFormats.FileDrop, new[] { file, file }),
+				0, 0, 0, DragDropEffects.All, DragDropEffects.Link);
+			Ui.Call(v, "Viewer_DragEnter", v, two);
+			Assert.Equal(DragDropEffects.None, two.Effect);
+			Ui.Call(v, "Viewer_DragDrop", v, new DragEventArgs(one, 0, 0, 0, DragDropEffects.All, DragDropEffects.Link));
+			Assert.Equal("dropped.txt - Text Viewer", v.Text);
+			v.Close();
+		}
+	}
+
+	[Fact]
+	public void ResizingKeepsTheReadingPlace()
+	{
+		Ui.NewHome();
+		using (Viewer v = Open(Ui.LinesFile(1000)))
+		{
+			TextView view = Ui.Field<TextView>(v, "mainView");
+			view.Page = 10;
+			LinePoint place = view.PageAnchor;
+			int pages = view.PageCount;
+			v.Size = new Size(v.Width, v.Height - 200);
+			Application.DoEvents();
+			Assert.True(view.PageCount > pages);
+			Assert.True(view.PageAnchor <= place && place < view.PageEnd);
+			v.Close();
+		}
+	}
+
+	[Fact]
+	public void TheButtonStripShowsAtTheTopAndHidesAgain()
+	{
+		Ui.NewHome();
+		using (Viewer v = Open(null))
+		{
+			Panel strip = Ui.Field<Panel>(v, "panelControl");
+			Assert.False(strip.Visible);
+			Ui.Call(v, "Viewer_MouseMove", v, new MouseEventArgs(MouseButtons.None, 0, 5, 5, 0));
+			Assert.True(strip.Visible);
+			for (int i = 0; i < 5; i++)
+				Ui.Call(v, "timerPanelHide_Tick", v, System.EventArgs.Empty);
+			Assert.False(strip.Visible);
 			v.Close();
 		}
 	}
