@@ -320,7 +320,7 @@ public class ViewerTests
 	}
 
 	[Fact]
-	public void TheButtonStripShowsAtTheTopAndHidesAgain()
+	public void TheButtonStripAndThePageBoxShowAndHideAgain()
 	{
 		Ui.NewHome();
 		using (Viewer v = Open(null))
@@ -332,6 +332,12 @@ public class ViewerTests
 			for (int i = 0; i < 5; i++)
 				Ui.Call(v, "timerPanelHide_Tick", v, System.EventArgs.Empty);
 			Assert.False(strip.Visible);
+
+			NumericUpDown pageBox = Ui.Field<NumericUpDown>(v, "udPage");
+			Ui.Call(v, "lblPageDisplay_MouseEnter", v, System.EventArgs.Empty);
+			Assert.True(pageBox.Visible);
+			Ui.Call(v, "timerEditHide_Tick", v, System.EventArgs.Empty);
+			Assert.False(pageBox.Visible);
 			v.Close();
 		}
 	}
