@@ -14,6 +14,17 @@ public class ViewerTests
 		return v;
 	}
 
+	/// <summary>Starts the viewer with a fresh settings folder as Main does, and closes it after test.</summary>
+	static void Run(string file, System.Action<Viewer, TextView> test)
+	{
+		Ui.NewHome();
+		using (Viewer v = Open(file))
+		{
+			test(v, Ui.Field<TextView>(v, "mainView"));
+			v.Close();
+		}
+	}
+
 	static void AssertAllVisible(Control parent)
 	{
 		foreach (Control c in parent.Controls)
@@ -27,11 +38,9 @@ public class ViewerTests
 	[Fact]
 	public void StartsWithAFileAndPagesIt()
 	{
-		Ui.NewHome();
 		string file = Ui.LinesFile(500);
-		using (Viewer v = Open(file))
+		Run(file, (v, view) =>
 		{
-			TextView view = Ui.Field<TextView>(v, "mainView");
 			int perPage = view.PageEnd.Line;
 			Assert.Equal("sample.txt - Text Viewer", v.Text);
 			Assert.InRange(perPage, 5, 100);
@@ -39,15 +48,13 @@ public class ViewerTests
 			Assert.StartsWith("Line 1", view.PageText);
 			Assert.Contains("Line " + perPage, view.PageText);
 			Assert.DoesNotContain("Line " + (perPage + 1), view.PageText);
-			v.Close();
-		}
+		});
 	}
 
 	[Fact]
 	public void OptionsAndBookmarkDialogsOpenWithEveryControlShown()
 	{
-		Ui.NewHome();
-		using (Viewer v = Open(Ui.LinesFile(50)))
+		Run(Ui.LinesFile(50), (v, view) =>
 		{
 			Ui.Modal<OptionDialog>(() => Ui.Key(v, Keys.F10), d =>
 			{
@@ -63,21 +70,17 @@ public class ViewerTests
 				Assert.Single(Ui.Field<ListView>(d, "lvHistories").Items);
 				Ui.Field<Button>(d, "btnHiddenClose").PerformClick();
 			});
-			v.Close();
-		}
+		});
 	}
 
 	[Fact]
 	public void StartsWithoutAFileAndReopensTheLastOne()
 	{
-		Ui.NewHome();
-		string file = Ui.LinesFile(500);
-		using (Viewer v = Open(file))
+		Run(Ui.LinesFile(500), (v, view) =>
 		{
 			v.Size = new Size(420, 640);
 			Ui.Key(v, Keys.PageDown);
-			v.Close();
-		}
+		});
 		Viewer again = null;
 		Ui.Answer(() => again = Open(null), "Open the last file again?", "Yes");
 		using (again)
@@ -92,10 +95,8 @@ public class ViewerTests
 	[Fact]
 	public void LeftClickInTheSideStripsTurnsPages()
 	{
-		Ui.NewHome();
-		using (Viewer v = Open(Ui.LinesFile(500)))
+		Run(Ui.LinesFile(500), (v, view) =>
 		{
-			TextView view = Ui.Field<TextView>(v, "mainView");
 			int middle = view.ClientSize.Height / 2;
 			Ui.Call(view, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, view.ClientSize.Width - 5, middle, 0));
 			Assert.Equal(1, view.Page);
@@ -103,17 +104,14 @@ public class ViewerTests
 			Assert.Equal(1, view.Page);
 			Ui.Call(view, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 5, middle, 0));
 			Assert.Equal(0, view.Page);
-			v.Close();
-		}
+		});
 	}
 
 	[Fact]
 	public void OpenButtonOfTheBookmarkDialogGoesToTheBookmark()
 	{
-		Ui.NewHome();
-		using (Viewer v = Open(Ui.LinesFile(500)))
+		Run(Ui.LinesFile(500), (v, view) =>
 		{
-			TextView view = Ui.Field<TextView>(v, "mainView");
 			view.Page = 3;
 			Ui.Key(v, Keys.B);
 			Ui.Key(v, Keys.Home);
@@ -123,34 +121,28 @@ public class ViewerTests
 				Ui.Field<Button>(d, "btnOpenBM").PerformClick();
 			});
 			Assert.Equal(3, view.Page);
-			v.Close();
-		}
+		});
 	}
 
 	[Fact]
 	public void GuidelineChangedInOptionsIsDrawnAtOnce()
 	{
-		Ui.NewHome();
-		using (Viewer v = Open(Ui.LinesFile(50)))
+		Run(Ui.LinesFile(50), (v, view) =>
 		{
-			TextView view = Ui.Field<TextView>(v, "mainView");
 			Ui.Modal<OptionDialog>(() => Ui.Key(v, Keys.F10), d =>
 			{
 				Ui.Field<ComboBox>(d, "cbGuideLineStyle").SelectedItem = CustomPen.PenStyle.Dot;
 				Ui.Field<Button>(d, "btnApply").PerformClick();
 			});
 			Assert.Equal(System.Drawing.Drawing2D.DashStyle.Dot, Ui.Field<Pen>(view, "penGuideline").DashStyle);
-			v.Close();
-		}
+		});
 	}
 
 	[Fact]
 	public void PagesTurnByKeysWheelButtonsPageBoxAndTrackBar()
 	{
-		Ui.NewHome();
-		using (Viewer v = Open(Ui.LinesFile(1000)))
+		Run(Ui.LinesFile(1000), (v, view) =>
 		{
-			TextView view = Ui.Field<TextView>(v, "mainView");
 			Ui.Key(v, Keys.PageDown);
 			Ui.Key(v, Keys.Space);
 			Ui.Key(v, Keys.Up);
@@ -183,17 +175,14 @@ public class ViewerTests
 				Application.DoEvents();
 			Ui.Call(v, "btnNext_MouseUp", next, new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0));
 			Assert.Equal(9, view.Page);
-			v.Close();
-		}
+		});
 	}
 
 	[Fact]
 	public void FindGoesToEachHitAndAsksAtTheEnd()
 	{
-		Ui.NewHome();
-		using (Viewer v = Open(Ui.LinesFile(500)))
+		Run(Ui.LinesFile(500), (v, view) =>
 		{
-			TextView view = Ui.Field<TextView>(v, "mainView");
 			TextBox find = Ui.Field<TextBox>(v, "tbFind");
 			Ui.Key(v, Keys.F | Keys.Control);
 			Assert.True(Ui.Field<Panel>(v, "panelFind").Visible);
@@ -216,20 +205,17 @@ public class ViewerTests
 			Assert.Equal(new LinePoint(499, 0), (LinePoint)find.Tag);
 			Ui.Answer(() => Ui.Field<Button>(v, "btnFindPrev").PerformClick(),
 				"Nothing more was found. Search again from the end?", "No");
-			v.Close();
-		}
+		});
 	}
 
 	[Fact]
 	public void OptionsDecodeAgainAndApplyGapAndColour()
 	{
-		Ui.NewHome();
 		string file = System.IO.Path.Combine(Ui.TempDir(), "latin.txt");
 		System.IO.File.WriteAllBytes(file, System.Text.Encoding.GetEncoding(28591).GetBytes(
 			string.Join("\n", Enumerable.Range(1, 300).Select(i => "caf\u00e9 " + i))));
-		using (Viewer v = Open(file))
+		Run(file, (v, view) =>
 		{
-			TextView view = Ui.Field<TextView>(v, "mainView");
 			int pages = view.PageCount;
 			Assert.NotEqual("caf\u00e9 1", view.GetLine(0));
 			Ui.Modal<OptionDialog>(() => Ui.Key(v, Keys.F10), d =>
@@ -251,8 +237,7 @@ public class ViewerTests
 				Ui.Field<Button>(d, "btnApply").PerformClick();
 			});
 			Assert.Equal(15f, view.LineGap);
-			v.Close();
-		}
+		});
 		ViewerSetting saved = new ViewerSetting(System.IO.Path.Combine(
 			System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData), "TextViewer", "TextViewer.xml"));
 		Assert.Equal(28591, saved.GetHistory(file).Encoding);
@@ -262,10 +247,8 @@ public class ViewerTests
 	[Fact]
 	public void CopiesThePageAndFromTheRightClickMenuALineOrABookmark()
 	{
-		Ui.NewHome();
-		using (Viewer v = Open(Ui.LinesFile(50)))
+		Run(Ui.LinesFile(50), (v, view) =>
 		{
-			TextView view = Ui.Field<TextView>(v, "mainView");
 			Ui.Key(v, Keys.C | Keys.Control);
 			Assert.Equal(view.PageText, Clipboard.GetText());
 			Assert.True(Clipboard.ContainsImage());
@@ -279,15 +262,13 @@ public class ViewerTests
 			item.Tag = new LinePoint(4, 0);
 			Ui.Call(v, "mainView_AddBookmarkAt", item, System.EventArgs.Empty);
 			Assert.Equal(new[] { new LinePoint(4, 0) }, Ui.Field<ViewerSetting>(v, "setting").GetBookmarksInFile(Ui.Field<string>(v, "currentFilePath")));
-			v.Close();
-		}
+		});
 	}
 
 	[Fact]
 	public void ADroppedFileOpensAndTwoAreRefused()
 	{
-		Ui.NewHome();
-		using (Viewer v = Open(null))
+		Run(null, (v, view) =>
 		{
 			string file = Ui.LinesFile(10, "dropped.txt");
 			DataObject one = new DataObject(DataFormats.FileDrop, new[] { file });
@@ -297,17 +278,14 @@ public class ViewerTests
 			Assert.Equal(DragDropEffects.None, two.Effect);
 			Ui.Call(v, "Viewer_DragDrop", v, new DragEventArgs(one, 0, 0, 0, DragDropEffects.All, DragDropEffects.Link));
 			Assert.Equal("dropped.txt - Text Viewer", v.Text);
-			v.Close();
-		}
+		});
 	}
 
 	[Fact]
 	public void ResizingKeepsTheReadingPlace()
 	{
-		Ui.NewHome();
-		using (Viewer v = Open(Ui.LinesFile(1000)))
+		Run(Ui.LinesFile(1000), (v, view) =>
 		{
-			TextView view = Ui.Field<TextView>(v, "mainView");
 			view.Page = 10;
 			LinePoint place = view.PageAnchor;
 			int pages = view.PageCount;
@@ -315,15 +293,13 @@ public class ViewerTests
 			Application.DoEvents();
 			Assert.True(view.PageCount > pages);
 			Assert.True(view.PageAnchor <= place && place < view.PageEnd);
-			v.Close();
-		}
+		});
 	}
 
 	[Fact]
 	public void TheButtonStripAndThePageBoxShowAndHideAgain()
 	{
-		Ui.NewHome();
-		using (Viewer v = Open(null))
+		Run(null, (v, view) =>
 		{
 			Panel strip = Ui.Field<Panel>(v, "panelControl");
 			Assert.False(strip.Visible);
@@ -338,7 +314,6 @@ public class ViewerTests
 			Assert.True(pageBox.Visible);
 			Ui.Call(v, "timerEditHide_Tick", v, System.EventArgs.Empty);
 			Assert.False(pageBox.Visible);
-			v.Close();
-		}
+		});
 	}
 }
