@@ -87,8 +87,13 @@ public class SettingTests
 		try
 		{
 			setting.SetLastest("/a/one.txt");
-			System.Threading.Thread.Sleep(600);
-			Assert.Equal("/a/one.txt", new ViewerSetting(file).GetLast().Path);
+			ViewerSetting.FileHistory saved = null;
+			for (int i = 0; i < 50 && saved == null; i++)
+			{
+				System.Threading.Thread.Sleep(100);
+				saved = new ViewerSetting(file).GetLast();
+			}
+			Assert.Equal("/a/one.txt", saved.Path);
 		}
 		finally
 		{

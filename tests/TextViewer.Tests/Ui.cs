@@ -83,6 +83,14 @@ static class Ui
 		});
 	}
 
+	/// <summary>Handles window messages until done is true or the time is up.</summary>
+	public static void Pump(int milliseconds, Func<bool> done)
+	{
+		DateTime until = DateTime.Now.AddMilliseconds(milliseconds);
+		while (!done() && DateTime.Now < until)
+			Application.DoEvents();
+	}
+
 	public static void Key(TextViewer.Viewer v, Keys key)
 	{
 		Call(v, "mainView_KeyDown", Field<TextViewer.TextView>(v, "mainView"), new KeyEventArgs(key));

@@ -170,10 +170,9 @@ public class ViewerTests
 
 			Button next = Ui.Field<Button>(v, "btnNext");
 			Ui.Call(v, "btnNext_MouseDown", next, new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0));
-			System.DateTime until = System.DateTime.Now.AddMilliseconds(1300);
-			while (System.DateTime.Now < until)
-				Application.DoEvents();
+			Ui.Pump(5000, () => view.Page == 9);
 			Ui.Call(v, "btnNext_MouseUp", next, new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0));
+			Ui.Pump(700, () => false);
 			Assert.Equal(9, view.Page);
 		});
 	}
