@@ -9,9 +9,7 @@ public class SettingTests
 {
 	static string TempFile()
 	{
-		string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(dir);
-		return Path.Combine(dir, "TextViewer.xml");
+		return Path.Combine(Ui.TempDir(), "TextViewer.xml");
 	}
 
 	[Fact]

@@ -37,14 +37,14 @@ public class TextViewTests : IDisposable
 			return g.MeasureString(" ", view.Font).Height + view.LineGap;
 	}
 
-	/// <summary>The lowest pixel row of a page drawn in anything but the background.</summary>
-	int LowestInk(int page)
+	/// <summary>The lowest pixel row of a page with a pixel that matches, or -1.</summary>
+	int Lowest(int page, Func<int, bool> matches)
 	{
 		using (Bitmap bmp = view.RenderPage(page))
 		{
 			for (int y = bmp.Height - 1; y >= 0; y--)
 				for (int x = 0; x < bmp.Width; x++)
-					if (bmp.GetPixel(x, y).ToArgb() != view.BackColor.ToArgb())
+					if (matches(bmp.GetPixel(x, y).ToArgb()))
 						return y;
 		}
 		return -1;
@@ -69,7 +69,7 @@ public class TextViewTests : IDisposable
 
 		view.Page = 1;
 		Assert.Equal(line.Substring(view.PageAnchor.Order, view.PageEnd.Order - view.PageAnchor.Order), view.PageText);
-		Assert.True(LowestInk(1) < row * 10, "a row of the next page is drawn at the bottom");
+		Assert.True(Lowest(1, argb => argb != view.BackColor.ToArgb()) < row * 10, "a row of the next page is drawn at the bottom");
 	}
 
 	[Fact]
@@ -100,15 +100,7 @@ public class TextViewTests : IDisposable
 		view.Highlight(new LinePoint(0, 0), 4, Color.Red);
 		Assert.Single(Ui.Field<HashSet<int>>(view, "highlightedLines"));
 
-		Func<bool> red = () =>
-		{
-			using (Bitmap bmp = view.RenderPage(0))
-				for (int y = 0; y < bmp.Height; y++)
-					for (int x = 0; x < bmp.Width; x++)
-						if (bmp.GetPixel(x, y).ToArgb() == Color.Red.ToArgb())
-							return true;
-			return false;
-		};
+		Func<bool> red = () => Lowest(0, argb => argb == Color.Red.ToArgb()) >= 0;
 		Assert.True(red());
 		view.ClearAllHighlight();
 		Assert.False(red());
