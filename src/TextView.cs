@@ -817,6 +817,7 @@ namespace TextViewer
 			}
 			if (force)
 				ShowAnchor(lpOldAnchor);
+			InvalidateRender();
 		}
 		#endregion
 

@@ -228,19 +228,40 @@ public class ViewerTests
 			Assert.Equal("caf\u00e9 1", view.GetLine(0));
 			Assert.True(view.PageCount > pages);
 			Assert.Equal(Color.Red.ToArgb(), view.ForeColor.ToArgb());
+			AssertPaintsItsPage(view);
 
 			Ui.Modal<OptionDialog>(() => Ui.Key(v, Keys.F10), d =>
 			{
 				Ui.Field<NumericUpDown>(d, "udLineGap").Value = 0;
-				Ui.Call(d, "btnReset_Click", d, System.EventArgs.Empty);
 				Ui.Field<Button>(d, "btnApply").PerformClick();
 			});
-			Assert.Equal(15f, view.LineGap);
+			AssertPaintsItsPage(view);
 		});
 		ViewerSetting saved = new ViewerSetting(System.IO.Path.Combine(
 			System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData), "TextViewer", "TextViewer.xml"));
 		Assert.Equal(28591, saved.GetHistory(file).Encoding);
-		Assert.Equal(15f, saved.GlobalSetting.LineGap);
+		Assert.Equal(0f, saved.GlobalSetting.LineGap);
+	}
+
+	/// <summary>What the view paints is its page as RenderPage draws it with the settings now.</summary>
+	static void AssertPaintsItsPage(TextView view)
+	{
+		using (Bitmap painted = new Bitmap(view.ClientSize.Width, view.ClientSize.Height))
+		using (Bitmap page = view.RenderPage(view.Page))
+		{
+			using (Graphics g = Graphics.FromImage(painted))
+				Ui.Call(view, "OnPaint", new PaintEventArgs(g, view.ClientRectangle));
+			Assert.Equal(Png(page), Png(painted));
+		}
+	}
+
+	static byte[] Png(Bitmap bmp)
+	{
+		using (System.IO.MemoryStream png = new System.IO.MemoryStream())
+		{
+			bmp.Save(png, System.Drawing.Imaging.ImageFormat.Png);
+			return png.ToArray();
+		}
 	}
 
 	[Fact]
