@@ -124,13 +124,14 @@ namespace TextViewer
         }
 
         /// <summary>
-        /// Runs on every close, including the reset button's Cancel result, so the fields always
-        /// take the control values. Because btnReset first reloads the fields into the controls, a
-        /// reset close hands back the values the dialog started with.
+        /// Runs on every close. The fields take the control values unless the close is a Cancel
+        /// (Reset or Escape), which hands back the values the dialog started with, whether or not
+        /// btnReset_Click has run yet.
         /// </summary>
         private void PropertyDialog_FormClosed(object sender, FormClosedEventArgs e)
         {
-            this.ApplySetting();
+            if (this.DialogResult != DialogResult.Cancel)
+                this.ApplySetting();
 
         }
 

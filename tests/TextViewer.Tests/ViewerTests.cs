@@ -208,7 +208,7 @@ public class ViewerTests
 	}
 
 	[Fact]
-	public void OptionsDecodeAgainAndApplyGapAndColour()
+	public void OptionsDecodeAgainApplyGapAndColourAndResetHandsThemBack()
 	{
 		string file = System.IO.Path.Combine(Ui.TempDir(), "latin.txt");
 		System.IO.File.WriteAllBytes(file, System.Text.Encoding.GetEncoding(28591).GetBytes(
@@ -236,11 +236,21 @@ public class ViewerTests
 				Ui.Field<Button>(d, "btnApply").PerformClick();
 			});
 			AssertPaintsItsPage(view);
+
+			Ui.Modal<OptionDialog>(() => Ui.Key(v, Keys.F10), d =>
+			{
+				Ui.Field<NumericUpDown>(d, "udLineGap").Value = 20;
+				Ui.Field<ColorDialog>(d, "cdBGColor").Color = Color.Blue;
+				Ui.Field<Button>(d, "btnReset").PerformClick();
+			});
+			Assert.Equal(0f, view.LineGap);
+			Assert.NotEqual(Color.Blue.ToArgb(), view.BackColor.ToArgb());
 		});
 		ViewerSetting saved = new ViewerSetting(System.IO.Path.Combine(
 			System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData), "TextViewer", "TextViewer.xml"));
 		Assert.Equal(28591, saved.GetHistory(file).Encoding);
 		Assert.Equal(0f, saved.GlobalSetting.LineGap);
+		Assert.NotEqual(Color.Blue.ToArgb(), saved.GlobalSetting.BackColor.ToArgb());
 	}
 
 	/// <summary>What the view paints is its page as RenderPage draws it with the settings now.</summary>
