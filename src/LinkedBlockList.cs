@@ -302,7 +302,7 @@ namespace TextViewer{
 			if(idx < 0){
 				throw new IndexOutOfRangeException();
 			}
-			if(ai_cache.updateNum == updateNum && ai_cache.idx - 10 < idx && idx > ai_cache.idx + 10){
+			if(ai_cache.updateNum == updateNum && ai_cache.idx - 10 < idx && idx < ai_cache.idx + 10 && idx < count){
 				if(ai_cache.idx == idx){
 					return ai_cache.addr;
 				}
@@ -370,7 +370,7 @@ namespace TextViewer{
 					return ai_cache.idx;
 				}
 				else if(ai_cache.addr.block.next == addr.block){
-					ai_cache.idx = ai_cache.idx - ai_cache.addr.idx + addr.block.length + addr.idx;
+					ai_cache.idx = ai_cache.idx - ai_cache.addr.idx + ai_cache.addr.block.length + addr.idx;
 					ai_cache.addr = addr;
 					return ai_cache.idx;
 				}
@@ -396,9 +396,8 @@ namespace TextViewer{
 			int idx = 0;
 			for(Block current = header; current != null; current = current.next){
 				for(int i = 0; i < current.length; i++){
-					// Calls Equals on each stored value, so a null element of a reference type
-					// throws here.
-					if(current.values[i].Equals(item)){
+					// The default comparer also matches null elements of a reference type.
+					if(EqualityComparer<T>.Default.Equals(current.values[i], item)){
 						return idx + i;
 					}
 				}
@@ -553,7 +552,7 @@ namespace TextViewer{
 			updateNum++;
 			for(Block cur = header; cur != null; cur = cur.next){
 				for(int i = 0; i < cur.length; i++){
-					if(cur.values[i].Equals(item)){
+					if(EqualityComparer<T>.Default.Equals(cur.values[i], item)){
 						count--;
 						cur.RemoveAt(i);
 						if(cur.length == 0 && header != tail){
@@ -626,7 +625,9 @@ namespace TextViewer{
 			this.Remove((T)value);
 		}
 		public void CopyTo(Array array, int index){
-			CopyTo((T[])array, index);
+			foreach(T v in this){
+				array.SetValue(v, index++);
+			}
 		}
 		public bool IsSynchronized{
 			get{

@@ -635,6 +635,7 @@ namespace TextViewer
 			MyStringFormat = new StringFormat(StringFormatFlags.MeasureTrailingSpaces | StringFormatFlags.NoClip);
 			MyStringFormat.Alignment = StringAlignment.Near;
 			MyStringFormat.LineAlignment = StringAlignment.Center;
+			textBrush = new SolidBrush(ForeColor);
 
 			managedBrush = new Dictionary<Color, Brush>();
 			backRenderd = new Bitmap[3];
@@ -775,6 +776,7 @@ namespace TextViewer
 				}
 				progress.nProgress = i;
 			}
+			g.Dispose();
 			//结束行是额外的
 			page.End.Line = Lines.Length;
 			page.End.Order = 0;
@@ -1049,7 +1051,7 @@ namespace TextViewer
 			g.Clear(BackColor);
 			// A single page whose Begin equals End is the empty placeholder from the constructor,
 			// so only the background is drawn.
-			if (PageCount == 1 && Pages[Page].Begin == Pages[Page].End)
+			if (PageCount == 1 && Pages[nPage].Begin == Pages[nPage].End)
 			{
 				g.Dispose();
 				return bk;
@@ -1061,7 +1063,7 @@ namespace TextViewer
 				ClientSize.Width - Padding.Left - Padding.Right,
 				ClientSize.Height - Padding.Top - Padding.Bottom);
 			PointF pos = new PointF(Padding.Left, Padding.Top);
-			PageInfo pi = Pages[Page];
+			PageInfo pi = Pages[nPage];
 			LineInfo li = Lines[pi.Begin.Line];
 			//渲染首行
 			int firstLineEnd = pi.Begin.Line == pi.End.Line ? pi.EndRecapLineCount : li.recapLineCount;
@@ -1106,7 +1108,7 @@ namespace TextViewer
 			if (Pages[Page].Begin <= lp && lp < Pages[Page].End)
 				return Page;
 			// Positions before the first page or at or after the end of the last page give -1.
-			if (lp <= Pages[0].Begin || Pages[PageCount - 1].End <= lp)
+			if (lp < Pages[0].Begin || Pages[PageCount - 1].End <= lp)
 				return -1;
 			//用二分法+遍历法搜索
 			int left = 0;
@@ -1246,13 +1248,11 @@ namespace TextViewer
 		/// <param name="e"></param>
 		protected virtual void OnPageUp(EventArgs e)
 		{
-			// Changing Page already raises PageChanged through the setter, and OnPageChanged is
-			// then called once more here.
+			// Changing Page already raises PageChanged through the setter.
 			if (Page >= 1)
 			{
 				--Page;
 				if (PageUp != null) PageUp(this, e);
-				OnPageChanged(e);
 			}
 		}
 		/// <summary>
@@ -1265,7 +1265,6 @@ namespace TextViewer
 			{
 				++Page;
 				if (PageDown != null) PageDown(this, e);
-				OnPageChanged(e);
 			}
 		}
 		/// <summary>
@@ -1401,6 +1400,16 @@ namespace TextViewer
 			{
 				penGuideline.Dispose();
 				penGuideline = null;
+			}
+			if (disposing)
+			{
+				foreach (Brush b in managedBrush.Values)
+					b.Dispose();
+				managedBrush.Clear();
+				foreach (Bitmap bmp in backRenderd)
+					if (bmp != null)
+						bmp.Dispose();
+				MyStringFormat.Dispose();
 			}
 			if (disposing && (components != null))
 			{

@@ -6,11 +6,11 @@ using System.Windows.Forms;
 using TextViewer;
 using Xunit;
 
-/// <summary>The page view on its own: 400x300, LineGap 5, as in the viewer.</summary>
+/// <summary>The page view on its own: 400x300, LineGap 5, as in the viewer, in its own colours.</summary>
 public class TextViewTests : IDisposable
 {
 	readonly Form host = new Form { ClientSize = new Size(400, 300) };
-	readonly TextView view = new TextView { Size = new Size(400, 300), LineGap = 5, ForeColor = Color.Black };
+	readonly TextView view = new TextView { Size = new Size(400, 300), LineGap = 5 };
 
 	public TextViewTests()
 	{
@@ -93,6 +93,15 @@ public class TextViewTests : IDisposable
 	}
 
 	[Fact]
+	public void TheFirstPlaceLiesOnTheFirstPageSeenFromAnother()
+	{
+		Show(Enumerable.Range(1, 500).Select(i => "Line " + i).ToArray());
+		view.Page = 2;
+		Assert.Equal(0, view.GetPage(new LinePoint(0, 0)));
+		Assert.Equal(-1, view.GetPage(new LinePoint(500, 0)));
+	}
+
+	[Fact]
 	public void HighlightStaysOnTheMatchAndClearsAtALineStart()
 	{
 		view.Guideline = false;
@@ -120,6 +129,20 @@ public class TextViewTests : IDisposable
 			abc = g.MeasureString("abc", view.Font).Width;
 		}
 		Assert.Equal(new LinePoint(2, 2), view.PointToLine(new Point((int)((ab + abc) / 2), (int)(row * 2.5f))));
+	}
+}
+
+public class LinkedBlockListTests
+{
+	[Fact]
+	public void SearchAndRemoveStepOverEmptySlots()
+	{
+		LinkedBlockList<string> list = new LinkedBlockList<string>(3, 16);
+		Assert.Equal(-1, list.IndexOf("a"));
+		Assert.True(list.Contains(null));
+		list.Add("a");
+		Assert.True(list.Remove("a"));
+		Assert.Equal(3, list.Count);
 	}
 }
 
