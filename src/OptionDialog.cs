@@ -312,15 +312,15 @@ namespace TextViewer
 
                 if (chkGuideLine.Checked == true)
                 {
-                    // The guide starts half a gap below the text and ends a third of a gap below
-                    // it, so it slopes a little when the gap is not zero. For example, with a gap
-                    // of 6 it runs from 3 to 2 below the text bottom.
-                    e.Graphics.DrawLine(p, pf.X, pf.Y + sizes[i].Height - fLineGap/2, pf.X + fMaxWidth, pf.Y + sizes[i].Height - fLineGap * 0.333f);
+                    // The guide lies level a third of a gap above the line's bottom, as in the
+                    // viewer. For example, with a gap of 6 it runs 4 below the text bottom.
+                    e.Graphics.DrawLine(p, pf.X, pf.Y + sizes[i].Height - fLineGap * 0.333f, pf.X + fMaxWidth, pf.Y + sizes[i].Height - fLineGap * 0.333f);
                 }
                 e.Graphics.DrawString(lines[i], fdMain.Font, b, new RectangleF(pf, sizes[i]), sf);
                 pf.Y += sizes[i].Height;
             }
             b.Dispose();
+            sf.Dispose();
 
             if(p!=null)
                 p.Dispose();

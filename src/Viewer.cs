@@ -1620,8 +1620,14 @@ namespace TextViewer
 
                 g.DrawImage(oldImage, new Rectangle(0, 0, oldImage.Width, oldImage.Height), 0, 0,
                                 oldImage.Width, oldImage.Height, GraphicsUnit.Pixel, ia);
+                g.Dispose();
+                ia.Dispose();
 
+                // The picture replaced here was made by an earlier call; the original stays in Tag.
+                Image replaced = btn.Image;
                 btn.Image = newImage;
+                if (replaced != null && replaced != oldImage)
+                    replaced.Dispose();
             }
 
             btn.ForeColor = color;

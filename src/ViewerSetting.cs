@@ -280,8 +280,9 @@ namespace TextViewer
 			{
 				// Style.ToString() for combined flags gives "Bold, Italic", which adds commas. For
 				// example "Arial,9,Bold, Italic" splits into four parts, so Parse scans every part
-				// from index 2 on and trims each one.
-				return string.Format("{0},{1},{2}", val.Name, val.SizeInPoints, val.Style.ToString());
+				// from index 2 on and trims each one. The size is written and read with a dot in every
+				// culture, so a fractional size never adds a comma.
+				return string.Format("{0},{1},{2}", val.Name, val.SizeInPoints.ToString(System.Globalization.CultureInfo.InvariantCulture), val.Style.ToString());
 			}
 
 			internal override Font Parse(string str)
@@ -307,7 +308,7 @@ namespace TextViewer
 						style |= FontStyle.Strikeout;
 					}
 				}
-				return new Font(strs[0], float.Parse(strs[1]), style);
+				return new Font(strs[0], float.Parse(strs[1], System.Globalization.CultureInfo.InvariantCulture), style);
 			}
 		}
 
@@ -975,15 +976,15 @@ namespace TextViewer
 						fs.Flush(true);
 						fs.Close();
 					}
+					bDirty = false;
 				}
 				catch {
+					// The using block has already closed the stream; the setting stays dirty.
 					if(fs != null) {
-						fs.Flush();
 						fs.Close();
 						fs.Dispose();
 					}
 				}
-				bDirty = false;
 				lastSave = DateTime.Now;
 			}
 		}
@@ -1117,7 +1118,10 @@ namespace TextViewer
 			XmlNode n = BookmarkNode.AppendChild(Setting.CreateNode(XmlNodeType.Element, TagEntry, null));
 			bm.Node = n;
 
-			Bookmarks.Add(bm);
+			// A bookmark already in the set is not added again, and its new element is detached.
+			if(!Bookmarks.Add(bm)) {
+				bm.Dispose();
+			}
 			Dirty();
 		}
 

@@ -42,6 +42,37 @@ public class SettingTests
 	}
 
 	[Fact]
+	public void AFractionalFontSizeSurvivesTheSettingFileInACommaCulture()
+	{
+		string file = TempFile();
+		System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+		System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		try
+		{
+			ViewerSetting setting = new ViewerSetting(file);
+			setting.GlobalSetting.FontText = new Font(FontFamily.GenericSansSerif, 10.5f, FontStyle.Bold);
+			setting.Save();
+			Font font = new ViewerSetting(file).GlobalSetting.FontText;
+			Assert.Equal(10.5f, font.SizeInPoints);
+			Assert.True(font.Bold);
+		}
+		finally
+		{
+			System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+		}
+	}
+
+	[Fact]
+	public void SavingOnAFullDiskThrowsNothing()
+	{
+		string file = TempFile();
+		ViewerSetting setting = new ViewerSetting(file);
+		setting.SetLastest("/a/one.txt");
+		System.Diagnostics.Process.Start("ln", "-s /dev/full " + file).WaitForExit();
+		setting.Save();
+	}
+
+	[Fact]
 	public void HistoryAndBookmarksSurviveTheSettingFile()
 	{
 		string file = TempFile();
