@@ -31,6 +31,8 @@ namespace TextViewer
             set
             {
                 maximum = value;
+                if (position > maximum)
+                    Value = maximum;
                 AxisBar.UpdatePosition();
                 Ticker.UpdateTickPosition();
                 if (Background != null)
@@ -49,6 +51,8 @@ namespace TextViewer
             set
             {
                 minimum = value;
+                if (position < minimum)
+                    Value = minimum;
                 AxisBar.UpdatePosition();
                 Ticker.UpdateTickPosition();
                 if (Background != null)
@@ -64,23 +68,22 @@ namespace TextViewer
         public int Value
         {
             get { return this.position; }
-            // Setting the current value again returns early, with no repaint and no ValueChanged
-            // event. Out-of-range values are clamped to Minimum or Maximum, so the event still
-            // fires for a clamped value that differs from the old one.
+            // Out-of-range values are clamped to Minimum or Maximum first. Setting the current
+            // value again, clamped or not, returns early, with no repaint and no ValueChanged
+            // event.
             set
             {
+                if (value < Minimum)
+                    value = Minimum;
+                else if (value > Maximum)
+                    value = Maximum;
                 if (value == position)
                     return;
 
                 // The old thumb area is invalidated before position changes, and the new area
                 // after. Together these repaint both where the thumb was and where it is now.
                 Invalidate(TrackButton.GetBound());
-                if (value < Minimum)
-                    position = Minimum;
-                else if (value > Maximum)
-                    position = Maximum;
-                else
-                    position = value;
+                position = value;
                 OnValueChanged(new EventArgs());
                 Invalidate(TrackButton.GetBound());
             }
@@ -310,53 +313,53 @@ namespace TextViewer
             #region Functions for Point Convert
 
             /// <summary>
-            /// Value to point, starting at HeadPos. The value is multiplied by Gap directly, with
-            /// no Minimum subtracted. Example: Gap 2 and value 25 give HeadPos + 50.
+            /// Value to point, starting at HeadPos for Minimum. Example: Minimum 0, Gap 2 and value
+            /// 25 give HeadPos + 50.
             /// </summary>
             internal PointF PointOfValueLR(int value)
             {
-                return new PointF(HeadPos + value * Gap, AlignedPos);
+                return new PointF(HeadPos + (value - Owner.Minimum) * Gap, AlignedPos);
             }
             /// <summary>
-            /// Mirror of the left-to-right mapping: value 0 lies at TailPos and larger values move
+            /// Mirror of the left-to-right mapping: Minimum lies at TailPos and larger values move
             /// left.
             /// </summary>
             internal PointF PointOfValueRL(int value)
             {
-                return new PointF(TailPos - value * Gap, AlignedPos);
+                return new PointF(TailPos - (value - Owner.Minimum) * Gap, AlignedPos);
             }
             internal PointF PointOfValueTB(int value)
             {
-                return new PointF(AlignedPos, HeadPos + value * Gap);
+                return new PointF(AlignedPos, HeadPos + (value - Owner.Minimum) * Gap);
             }
             internal PointF PointOfValueBT(int value)
             {
-                return new PointF(AlignedPos, TailPos - value * Gap);
+                return new PointF(AlignedPos, TailPos - (value - Owner.Minimum) * Gap);
             }
 
             /// <summary>
-            /// Inverse of PointOfValueLR. The cast truncates toward zero, so a point 3 px past
-            /// HeadPos with Gap 2 gives 1. Callers clamp the result to the range.
+            /// Inverse of PointOfValueLR. The cast truncates toward zero, so with Minimum 0 a point
+            /// 3 px past HeadPos with Gap 2 gives 1. Callers clamp the result to the range.
             /// </summary>
             internal int PointToValueLR(PointF pt)
             {
-                return (int)((pt.X - HeadPos) / Gap);
+                return Owner.Minimum + (int)((pt.X - HeadPos) / Gap);
             }
             /// <summary>
-            /// Measured from TailPos, so points to the right of TailPos give negative values, which
-            /// callers clamp.
+            /// Measured from TailPos, so points to the right of TailPos give values below Minimum,
+            /// which callers clamp.
             /// </summary>
             internal int PointToValueRL(PointF pt)
             {
-                return (int)((TailPos - pt.X) / Gap);
+                return Owner.Minimum + (int)((TailPos - pt.X) / Gap);
             }
             internal int PointToValueTB(PointF pt)
             {
-                return (int)((pt.Y - HeadPos) / Gap);
+                return Owner.Minimum + (int)((pt.Y - HeadPos) / Gap);
             }
             internal int PointToValueBT(PointF pt)
             {
-                return (int)((TailPos - pt.Y) / Gap);
+                return Owner.Minimum + (int)((TailPos - pt.Y) / Gap);
             }
             #endregion
         }
@@ -602,7 +605,10 @@ namespace TextViewer
 
             private void OnDrawFlatBox(Graphics g)
             {
+                // Reduced by 1 so the right and bottom border lines fall inside the bound.
                 Rectangle rect = GetBound();
+                rect.Width -= 1;
+                rect.Height -= 1;
                 Brush b = new SolidBrush(ForeColor);
                 Pen p = new Pen(this.BorderColor);
                 using (b)
@@ -616,16 +622,18 @@ namespace TextViewer
             }
 
             /// <summary>
-            /// The face is filled with SystemBrushes.Control, not ForeColor. The brush b is
-            /// disposed here but never used to draw.
+            /// The face is filled with ForeColor, so the highlight blend shows too. The rectangle
+            /// is reduced by 1 so the right and bottom border lines fall inside the bound.
             /// </summary>
             private void OnDraw3DBox(Graphics g)
             {
                 Rectangle rect = GetBound();
+                rect.Width -= 1;
+                rect.Height -= 1;
                 Brush b = new SolidBrush(ForeColor);
                 using (b)
                 {
-                    g.FillRectangle(SystemBrushes.Control, rect);
+                    g.FillRectangle(b, rect);
                 }
                 Pen pLight = new Pen(BorderLightColor);
                 using (pLight)
@@ -914,11 +922,12 @@ namespace TextViewer
 
             /// <summary>
             /// Number of tick marks: the range divided by frequency, using integer division.
-            /// Example: range 100 and frequency 10 give 10 ticks, while frequency 30 gives 3.
+            /// Example: range 100 and frequency 10 give 10 ticks, while frequency 30 gives 3. A
+            /// range whose Minimum lies above Maximum gives none.
             /// </summary>
             private int TickCount
             {
-                get { return (Owner.Maximum - Owner.Minimum) / frequency; }
+                get { return Math.Max(0, (Owner.Maximum - Owner.Minimum) / frequency); }
             }
 
             private Color tickColor = SystemColors.WindowText;
@@ -1195,6 +1204,9 @@ namespace TextViewer
                     Background = null;
                 }
                 TrackButton.ButtonSize = value;
+                // LeftTop and RightBottom axes sit half a thumb size in from the edge.
+                AxisBar.UpdatePosition();
+                this.Invalidate();
             }
         }
 
@@ -1413,12 +1425,13 @@ namespace TextViewer
 
         /// <summary>
         /// Sets both bounds before recomputing anything, so the positions are updated only once.
-        /// Value is not re-clamped here.
+        /// Value is then clamped to the new range.
         /// </summary>
         public void SetRange(int minValue, int maxValue)
         {
             this.minimum = minValue;
             this.maximum = maxValue;
+            Value = position;
             AxisBar.UpdatePosition();
             Ticker.UpdateTickPosition();
             if (Background != null)
@@ -1441,8 +1454,7 @@ namespace TextViewer
         }
 
         /// <summary>
-        /// The clamped value is divided by Maximum, not by the range width, so the result matches
-        /// RatioValue only when Minimum is 0.
+        /// The clamped value as a fraction of the range, as RatioValue gives it.
         /// </summary>
         public float PointToRatio(PointF pt)
         {
@@ -1450,7 +1462,9 @@ namespace TextViewer
             int val = axis.PointToValue(pt);
             if (val > this.Maximum) val = this.Maximum;
             if (val < this.Minimum) val = this.Minimum;
-            return (float)val / (float)this.Maximum;
+            if (this.Maximum == this.Minimum)
+                return 1.0F;
+            return (float)(val - this.Minimum) / (float)(this.Maximum - this.Minimum);
         }
 
         #region public events
@@ -1658,6 +1672,11 @@ namespace TextViewer
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            if (disposing && Background != null)
+            {
+                Background.Dispose();
+                Background = null;
             }
             base.Dispose(disposing);
         }

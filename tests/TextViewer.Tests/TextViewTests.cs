@@ -172,4 +172,28 @@ public class TrackBarTests
 			Assert.Equal(1, bar.Value);
 		}
 	}
+
+	[Fact]
+	public void ARangeAwayFromZeroPlacesTheThumbAndKeepsTheValueInside()
+	{
+		using (Form host = new Form())
+		{
+			CustomTrackBar bar = new CustomTrackBar { Size = new Size(200, 40), Maximum = 150, Minimum = 50 };
+			host.Controls.Add(bar);
+			host.Show();
+			Assert.Equal(50, bar.Value);
+			bar.Value = 100;
+			Rectangle thumb = bar.TrackButton.GetBound();
+			Assert.Equal(100, thumb.X + thumb.Width / 2);
+			Assert.Equal(100, bar.PointToValue(new PointF(100, 20)));
+
+			bar.Maximum = 80;
+			Assert.Equal(80, bar.Value);
+			Assert.Equal(1f, bar.RatioValue);
+			bar.Maximum = 150;
+			bar.Minimum = 120;
+			Assert.Equal(120, bar.Value);
+			bar.Maximum = 100;
+		}
+	}
 }
