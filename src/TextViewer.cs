@@ -248,12 +248,12 @@ namespace TextViewer
 
         private void toolBar_ButtonClick(object sender, ToolBarButtonClickEventArgs e)
         {
-            // Each click halves or doubles the zoom. RichTextBox only accepts a bounded zoom range
-            // and its setter throws outside it; that exception is not caught here. For example,
-            // six halvings from 1.0 reach 1/64.
-            if (e.Button == btnZoomIn)
+            // Each click halves or doubles the zoom. RichTextBox only accepts a zoom between 1/64
+            // and 64, both left out, so a click that would reach either bound does nothing. For
+            // example, five halvings from 1.0 reach 1/32, and a sixth is skipped.
+            if (e.Button == btnZoomIn && txtText.ZoomFactor / 2 > 1 / 64f)
                 txtText.ZoomFactor = txtText.ZoomFactor /2;
-            else if (e.Button == btnZoomOut)
+            else if (e.Button == btnZoomOut && txtText.ZoomFactor * 2 < 64)
                 txtText.ZoomFactor = txtText.ZoomFactor * 2;
             else if (e.Button == btnZoom)
                 txtText.ZoomFactor = 1.0f;

@@ -83,6 +83,14 @@ public class AddinTests
 			Assert.Equal(0.5f, box.ZoomFactor);
 			Press(addin, "btnZoom");
 			Assert.Equal(1f, box.ZoomFactor);
+
+			for (int i = 0; i < 6; i++)
+				Press(addin, "btnZoomOut");
+			Assert.Equal(32f, box.ZoomFactor);
+			Press(addin, "btnZoom");
+			for (int i = 0; i < 6; i++)
+				Press(addin, "btnZoomIn");
+			Assert.Equal(1 / 32f, box.ZoomFactor);
 		}
 	}
 
