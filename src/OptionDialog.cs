@@ -314,7 +314,8 @@ namespace TextViewer
                 {
                     // The guide lies level a third of a gap above the line's bottom, as in the
                     // viewer. For example, with a gap of 6 it runs 4 below the text bottom.
-                    e.Graphics.DrawLine(p, pf.X, pf.Y + sizes[i].Height - fLineGap * 0.333f, pf.X + fMaxWidth, pf.Y + sizes[i].Height - fLineGap * 0.333f);
+                    float y = pf.Y + sizes[i].Height - fLineGap * 0.333f;
+                    e.Graphics.DrawLine(p, pf.X, y, pf.X + fMaxWidth, y);
                 }
                 e.Graphics.DrawString(lines[i], fdMain.Font, b, new RectangleF(pf, sizes[i]), sf);
                 pf.Y += sizes[i].Height;

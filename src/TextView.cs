@@ -1406,9 +1406,7 @@ namespace TextViewer
 				foreach (Brush b in managedBrush.Values)
 					b.Dispose();
 				managedBrush.Clear();
-				foreach (Bitmap bmp in backRenderd)
-					if (bmp != null)
-						bmp.Dispose();
+				InvalidateRender();
 				MyStringFormat.Dispose();
 			}
 			if (disposing && (components != null))
