@@ -15,8 +15,8 @@ namespace TextViewer
     public class TextViewer : UserControl, IInnerBrowser, IAddinClientEntry
     {
         private RichTextBox txtText;
-        private ToolBarButton btnZoomOut;
         private ToolBarButton btnZoomIn;
+        private ToolBarButton btnZoomOut;
         private ToolBar toolBar;
         private ImageList imageList1;
         private ToolBarButton btnZoom;
@@ -54,8 +54,8 @@ namespace TextViewer
             this.toolBar = new System.Windows.Forms.ToolBar();
             this.btnZoom = new System.Windows.Forms.ToolBarButton();
             this.toolBarButton2 = new System.Windows.Forms.ToolBarButton();
-            this.btnZoomOut = new System.Windows.Forms.ToolBarButton();
             this.btnZoomIn = new System.Windows.Forms.ToolBarButton();
+            this.btnZoomOut = new System.Windows.Forms.ToolBarButton();
             this.imageList1 = new System.Windows.Forms.ImageList( this.components );
             this.toolBarButton1 = new System.Windows.Forms.ToolBarButton();
             this.btnText = new System.Windows.Forms.ToolBarButton();
@@ -83,8 +83,8 @@ namespace TextViewer
             this.toolBar.Buttons.AddRange( new System.Windows.Forms.ToolBarButton[] {
                                                                                          this.btnZoom,
                                                                                          this.toolBarButton2,
-                                                                                         this.btnZoomOut,
                                                                                          this.btnZoomIn,
+                                                                                         this.btnZoomOut,
                                                                                          this.toolBarButton1,
                                                                                          this.btnText,
                                                                                          this.btnUniText} );
@@ -106,15 +106,15 @@ namespace TextViewer
             // 
             this.toolBarButton2.Style = System.Windows.Forms.ToolBarButtonStyle.Separator;
             // 
-            // btnZoomOut
-            // 
-            this.btnZoomOut.ImageIndex = 0;
-            this.btnZoomOut.ToolTipText = "放大";
-            // 
             // btnZoomIn
             // 
-            this.btnZoomIn.ImageIndex = 1;
-            this.btnZoomIn.ToolTipText = "缩小";
+            this.btnZoomIn.ImageIndex = 0;
+            this.btnZoomIn.ToolTipText = "放大";
+            // 
+            // btnZoomOut
+            // 
+            this.btnZoomOut.ImageIndex = 1;
+            this.btnZoomOut.ToolTipText = "缩小";
             // 
             // imageList1
             // 
@@ -251,9 +251,9 @@ namespace TextViewer
             // Each click halves or doubles the zoom. RichTextBox only accepts a zoom between 1/64
             // and 64, both left out, so a click that would reach either bound does nothing. For
             // example, five halvings from 1.0 reach 1/32, and a sixth is skipped.
-            if (e.Button == btnZoomIn && txtText.ZoomFactor / 2 > 1 / 64f)
+            if (e.Button == btnZoomOut && txtText.ZoomFactor / 2 > 1 / 64f)
                 txtText.ZoomFactor = txtText.ZoomFactor /2;
-            else if (e.Button == btnZoomOut && txtText.ZoomFactor * 2 < 64)
+            else if (e.Button == btnZoomIn && txtText.ZoomFactor * 2 < 64)
                 txtText.ZoomFactor = txtText.ZoomFactor * 2;
             else if (e.Button == btnZoom)
                 txtText.ZoomFactor = 1.0f;

@@ -76,20 +76,20 @@ public class AddinTests
 		{
 			TextViewer.TextViewer addin = Hosted(host);
 			RichTextBox box = Ui.Field<RichTextBox>(addin, "txtText");
-			Press(addin, "btnZoomOut");
+			Press(addin, "btnZoomIn");
 			Assert.Equal(2f, box.ZoomFactor);
-			Press(addin, "btnZoomIn");
-			Press(addin, "btnZoomIn");
+			Press(addin, "btnZoomOut");
+			Press(addin, "btnZoomOut");
 			Assert.Equal(0.5f, box.ZoomFactor);
 			Press(addin, "btnZoom");
 			Assert.Equal(1f, box.ZoomFactor);
 
 			for (int i = 0; i < 6; i++)
-				Press(addin, "btnZoomOut");
+				Press(addin, "btnZoomIn");
 			Assert.Equal(32f, box.ZoomFactor);
 			Press(addin, "btnZoom");
 			for (int i = 0; i < 6; i++)
-				Press(addin, "btnZoomIn");
+				Press(addin, "btnZoomOut");
 			Assert.Equal(1 / 32f, box.ZoomFactor);
 		}
 	}
