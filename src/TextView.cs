@@ -119,8 +119,8 @@ namespace TextViewer
 			}
 		}
 		
-		private Bitmap[] backRenderd = null;
-		private bool diablePageSet = false;
+		private Bitmap[] backRendered = null;
+		private bool disablePageSet = false;
 
 		private int page = 0;
 		public int Page
@@ -131,7 +131,7 @@ namespace TextViewer
 			}
 			set
 			{
-				if (diablePageSet)
+				if (disablePageSet)
 					return;
 				if (value < 0)
 					throw new System.InvalidOperationException();
@@ -139,10 +139,8 @@ namespace TextViewer
 					throw new System.InvalidOperationException();
 				if (page == value)
 					return;
-				bool bChanged = page != value;
 				page = value;
-				if (bChanged)
-					OnPageChanged(new EventArgs());
+				OnPageChanged(new EventArgs());
 			}
 		}
 
@@ -204,7 +202,7 @@ namespace TextViewer
 			internal int[] recapPos;
 			internal SizeF[] recapedLineSize;
 			internal LinkedBlockList<Highlighter> highlighters;
-			internal LineInfo(string str, int o = 0)
+			internal LineInfo(string str)
 			{
 				renderSize = new SizeF(0, 0);
 				Line = str;
@@ -299,9 +297,9 @@ namespace TextViewer
 				recapPos = lstOrders.ToArray();
 				recapedLineSize = lstSizes.ToArray();
 				renderSize = totalSize;
-				CalculateHighlither(g, font, sf);
+				CalculateHighlighter(g, font, sf);
 			}
-			private void CalculateHighlither(Graphics g, Font font, StringFormat sf)
+			private void CalculateHighlighter(Graphics g, Font font, StringFormat sf)
 			{
 				// Walk backwards so RemoveAt(i) only shifts entries that have already been
 				// visited. Neighbours that touch or overlap and share a colour are folded into the
@@ -407,7 +405,7 @@ namespace TextViewer
 				}
 				if (!inserted)
 					highlighters.Add(new Highlighter(order, length, clr));
-				CalculateHighlither(g, font, sf);
+				CalculateHighlighter(g, font, sf);
 			}
 			/// <summary>
 			/// Trims every highlight overlapping the half-open range [order, order+length). A
@@ -638,10 +636,10 @@ namespace TextViewer
 			textBrush = new SolidBrush(ForeColor);
 
 			managedBrush = new Dictionary<Color, Brush>();
-			backRenderd = new Bitmap[3];
-			backRenderd[0] = null;
-			backRenderd[1] = null;
-			backRenderd[2] = null;
+			backRendered = new Bitmap[3];
+			backRendered[0] = null;
+			backRendered[1] = null;
+			backRendered[2] = null;
 
 			Pages = new LinkedBlockList<PageInfo>(1);
 			// Starts with one empty line and one empty page, so Page 0 and PageAnchor are valid
@@ -676,13 +674,11 @@ namespace TextViewer
 		public event EventHandler PageCountChanged;
 		public void FirePageUp()
 		{
-			EventArgs e = new EventArgs();
-			OnPageUp(e);
+			OnPageUp(new EventArgs());
 		}
 		public void FirePageDown()
 		{
-			EventArgs e = new EventArgs();
-			OnPageDown(e);
+			OnPageDown(new EventArgs());
 		}
 		/// <summary>
 		/// 设置要预览的内容
@@ -736,8 +732,7 @@ namespace TextViewer
 			LinkedBlockList<PageInfo> lstTemporaryPages = new LinkedBlockList<PageInfo>(64);
 			float linePassed = 0;
 			PageInfo page = new PageInfo();
-			Size rcArea = ClientSize;
-			rcArea = new Size(rcArea.Width - Padding.Left - Padding.Right,
+			Size rcArea = new Size(ClientSize.Width - Padding.Left - Padding.Right,
 				ClientSize.Height - Padding.Top - Padding.Bottom);
 			for (int i = 0; i < Lines.Length; i++)
 			{
@@ -808,14 +803,13 @@ namespace TextViewer
 				progress.thread = thrd;
 				progress.ShowDialog(this);
 			}
-			EventArgs args = new EventArgs();
 			if (nPageCountOld != PageCount)
 			{
 				// The Page setter is ignored while PageCountChanged handlers run, so handlers
 				// cannot move the page to an index that ShowAnchor will set right after.
-				diablePageSet = true;
-				OnPageCountChanged(args);
-				diablePageSet = false;
+				disablePageSet = true;
+				OnPageCountChanged(new EventArgs());
+				disablePageSet = false;
 			}
 			if (force)
 				ShowAnchor(lpOldAnchor);
@@ -1238,9 +1232,9 @@ namespace TextViewer
 			g.Clear(BackColor);
 			// Slot 1 caches the bitmap of the current page. InvalidateRender disposes every slot,
 			// and the next paint renders it again.
-			if (this.backRenderd[1] == null)
-				backRenderd[1] = RenderPage(Page);
-			g.DrawImage(backRenderd[1], this.ClientRectangle);
+			if (this.backRendered[1] == null)
+				backRendered[1] = RenderPage(Page);
+			g.DrawImage(backRendered[1], this.ClientRectangle);
 		}
 		/// <summary>
 		/// 向上翻页
@@ -1294,13 +1288,13 @@ namespace TextViewer
 		}
 		public void InvalidateRender()
 		{
-			if (backRenderd != null)
+			if (backRendered != null)
 			{
-				for (int i = 0; i < 3; i++)
-					if (backRenderd[i] != null)
+				for (int i = 0; i < backRendered.Length; i++)
+					if (backRendered[i] != null)
 					{
-						backRenderd[i].Dispose();
-						backRenderd[i] = null;
+						backRendered[i].Dispose();
+						backRendered[i] = null;
 					}
 			}
 			Invalidate();
