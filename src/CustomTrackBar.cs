@@ -106,8 +106,7 @@ namespace TextViewer
             // Example: Minimum 0, Maximum 100, 0.254 gives 25.4, which rounds to 25.
             set
             {
-                int val = (int)Math.Round(((this.maximum - this.minimum) * value + this.minimum));
-                Value = val;
+                Value = (int)Math.Round((this.maximum - this.minimum) * value + this.minimum);
             }
         }
 
@@ -146,7 +145,7 @@ namespace TextViewer
         #endregion
 
 
-        #region Manidle
+        #region Parts
 
         #region Axis
 
@@ -242,7 +241,7 @@ namespace TextViewer
                         AlignedPos = rect.Bottom - Owner.TrackButton.ButtonSize / 2;
                     else
                         AlignedPos = (rect.Bottom + rect.Top) / 2;
-                    OnDraw = new PaintHandler(OnDrawHorizental);
+                    OnDraw = new PaintHandler(OnDrawHorizontal);
                     if (Owner.Orientation == BarOrientation.LeftToRight)
                     {
                         PointOfValue = new PointOfValueHandler(this.PointOfValueLR);
@@ -290,7 +289,7 @@ namespace TextViewer
                 UpdatePosition();
             }
 
-            private void OnDrawHorizental(Graphics g)
+            private void OnDrawHorizontal(Graphics g)
             {
                 if (style == AxisStyle.None) return;
                 Brush b = new SolidBrush(axisColor);
@@ -452,11 +451,10 @@ namespace TextViewer
                     // 0.2 = 48.
                     if (Highlight == false)
                         return foreColor;
-                    Color clrHightTrack = SystemColors.HotTrack;
-                    Color clrForeCorlor = foreColor;
-                    return Color.FromArgb((int)(clrForeCorlor.R * 0.2 + clrHightTrack.R * 0.8),
-                                  (int)(clrForeCorlor.G * 0.2 + clrHightTrack.G * 0.8),
-                                  (int)(clrForeCorlor.B * 0.2 + clrHightTrack.B * 0.8));
+                    Color clrHotTrack = SystemColors.HotTrack;
+                    return Color.FromArgb((int)(foreColor.R * 0.2 + clrHotTrack.R * 0.8),
+                                  (int)(foreColor.G * 0.2 + clrHotTrack.G * 0.8),
+                                  (int)(foreColor.B * 0.2 + clrHotTrack.B * 0.8));
                 }
             }
 
@@ -509,7 +507,7 @@ namespace TextViewer
                 {
                     // Only a real change invalidates the thumb area. This keeps mouse moves over a
                     // still thumb from repainting it again and again.
-                    if (highlight == value) { highlight = value; return; }
+                    if (highlight == value) return;
                     highlight = value;
                     Owner.Invalidate(GetBound());
                 }
@@ -534,16 +532,16 @@ namespace TextViewer
             /// </summary>
             internal void UpdateButtonType()
             {
-                bool flagHorizental = false;
+                bool flagHorizontal = false;
                 if (Owner.Orientation == BarOrientation.LeftToRight || Owner.Orientation == BarOrientation.RightToLeft)
                 {
                     GetBound = new GetBoundHandler(this.GetBoundsH);
-                    flagHorizental = true;
+                    flagHorizontal = true;
                 }
                 else
                 {
                     GetBound = new GetBoundHandler(this.GetBoundsV);
-                    flagHorizental = false;
+                    flagHorizontal = false;
                 }
                 if (style == ButtonStyle.Box)
                 {
@@ -555,7 +553,7 @@ namespace TextViewer
                         OnDraw = new PaintHandler(OnDraw3DBox);
                     return;
                 }
-                if (flagHorizental == true)
+                if (flagHorizontal == true)
                 {
                     if (Style == ButtonStyle.LeftTopArrow)
                     {
@@ -587,7 +585,7 @@ namespace TextViewer
                     }
                     else if (Style == ButtonStyle.BothArrow)
                     {
-                        OnDraw = new PaintHandler(OnDrawHorzontal);
+                        OnDraw = new PaintHandler(OnDrawHorizontal);
                         return;
                     }
                 }//end else
@@ -794,7 +792,7 @@ namespace TextViewer
                 }
             }
 
-            private void OnDrawHorzontal(Graphics g)
+            private void OnDrawHorizontal(Graphics g)
             {
                 Rectangle rc = GetBound();
                 rc.Height -= 1;
