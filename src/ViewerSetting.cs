@@ -1174,8 +1174,8 @@ namespace TextViewer
 
 		private void AutoSaveThread()
 		{
-			TimeSpan d0 = new TimeSpan(0, 0, 10);
-			TimeSpan d5 = new TimeSpan(0, 5, 0);
+			TimeSpan quietTime = new TimeSpan(0, 0, 10);
+			TimeSpan maxUnsaved = new TimeSpan(0, 5, 0);
 
 			// Polls every 100 ms. It saves when there has been no change for 10 s, or when 5
 			// minutes have passed since the last save. The second rule means steady editing still
@@ -1190,10 +1190,10 @@ namespace TextViewer
 					if(bShutdown) break;
 					if(bDirty) {
 						TimeSpan d = DateTime.Now - dirtyTime;
-						if(d > d0) bSave = true;
+						if(d > quietTime) bSave = true;
 
 						d = DateTime.Now - lastSave;
-						if(d > d5) bSave = true;
+						if(d > maxUnsaved) bSave = true;
 					}
 				}
 				// Save takes the same lock itself, so it is called after the lock above is
