@@ -552,7 +552,7 @@ namespace TextViewer
             SetButtonForeColor(btnNext, setting.GlobalSetting.ForeColor);
             SetButtonBackColor(btnNext, setting.GlobalSetting.BackColor);
             
-            // Find Panel Cotrols
+            // Find Panel Controls
             SetButtonForeColor(btnFindPrev, setting.GlobalSetting.ForeColor);
             SetButtonBackColor(btnFindPrev, setting.GlobalSetting.BackColor);
 
@@ -627,7 +627,7 @@ namespace TextViewer
                 int left = buffer.Length - total;
                 int read;
                 if (left > 1024) left = 1024;
-                read = src.Read(buffer, (int)total, left);
+                read = src.Read(buffer, total, left);
                 total += read;
 
                 // A read of 0 means end of stream, and it is the only way out of the loop, even
@@ -768,7 +768,7 @@ namespace TextViewer
                 SetButtonForeColor(btnPrev, setting.GlobalSetting.ForeColor);
                 SetButtonForeColor(btnNext, setting.GlobalSetting.ForeColor);
                 
-                // Find Panel Cotrols
+                // Find Panel Controls
                 SetButtonForeColor(btnFindPrev, setting.GlobalSetting.ForeColor);
                 SetButtonForeColor(btnFindNext, setting.GlobalSetting.ForeColor);
 
@@ -803,7 +803,7 @@ namespace TextViewer
                 SetButtonBackColor(btnPrev, setting.GlobalSetting.BackColor);
                 SetButtonBackColor(btnNext, setting.GlobalSetting.BackColor);
 
-                // Find Panel Cotrols
+                // Find Panel Controls
                 SetButtonBackColor(btnFindPrev, setting.GlobalSetting.BackColor);
                 SetButtonBackColor(btnFindNext, setting.GlobalSetting.BackColor);
 
@@ -871,7 +871,6 @@ namespace TextViewer
             }
 
             dlg.Dispose();
-            dlg = null;
 
             if (!DesignMode)
             {
@@ -1059,18 +1058,16 @@ namespace TextViewer
             if (WindowState != FormWindowState.Minimized &&
                 UpdatedSize != ClientSize)
             {
+                mainView.RecalculatePages(force: true);
+                mainView.InvalidateRender();
+
+                if (WindowState == FormWindowState.Normal)
                 {
-                    mainView.RecalculatePages(force: true);
-                    mainView.InvalidateRender();
-
-                    if (WindowState == FormWindowState.Normal)
-                    {
-                        setting.GlobalSetting.ViewerSize = Size;
-                        setting.Dirty();
-                    }
-
-                    UpdatedSize = ClientSize;
+                    setting.GlobalSetting.ViewerSize = Size;
+                    setting.Dirty();
                 }
+
+                UpdatedSize = ClientSize;
             }            
         }
 
@@ -1388,7 +1385,6 @@ namespace TextViewer
                 hData.SetText(pageData);
             }
 
-                                                    /* Bitmap:   Set Bitmap Data!!!  */
             Bitmap bmp = mainView.RenderPage(mainView.Page);
             hData.SetImage(bmp);
 
@@ -1755,7 +1751,7 @@ namespace TextViewer
             LinePoint f = mainView.FindReverse(tbFind.Text, prevTop);
             if (f.Line != -1)
             {
-                mainView.Highlight(f, (int)tbFind.Text.Length, setting.GlobalSetting.HighlightColor);
+                mainView.Highlight(f, tbFind.Text.Length, setting.GlobalSetting.HighlightColor);
                 mainView.ShowAnchor(f);
                 tbFind.Tag = f;
             }
@@ -1771,7 +1767,7 @@ namespace TextViewer
                     f = mainView.FindReverse(tbFind.Text, f);
                     if( f.Line != -1)
                     {
-                        mainView.Highlight(f, (int)tbFind.Text.Length, setting.GlobalSetting.HighlightColor);
+                        mainView.Highlight(f, tbFind.Text.Length, setting.GlobalSetting.HighlightColor);
                         mainView.ShowAnchor(f);
                         tbFind.Tag = f;
                     }
@@ -1798,7 +1794,7 @@ namespace TextViewer
             LinePoint f = mainView.Find(tbFind.Text, prevTop);
             if (f.Line != -1)
             {
-                mainView.Highlight(f, (int)tbFind.Text.Length, setting.GlobalSetting.HighlightColor);
+                mainView.Highlight(f, tbFind.Text.Length, setting.GlobalSetting.HighlightColor);
                 mainView.ShowAnchor(f);
                 tbFind.Tag = f;
             }
@@ -1813,7 +1809,7 @@ namespace TextViewer
                     f = mainView.Find(tbFind.Text, f);
                     if( f.Line != -1)
                     {
-                        mainView.Highlight(f, (int)tbFind.Text.Length, setting.GlobalSetting.HighlightColor);
+                        mainView.Highlight(f, tbFind.Text.Length, setting.GlobalSetting.HighlightColor);
                         mainView.ShowAnchor(f);
                         tbFind.Tag = f;
                     }
