@@ -335,8 +335,8 @@ namespace TextViewer
             this.Name = "OptionDialog";
             this.ShowIcon = false;
             this.ShowInTaskbar = false;
-            this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.PropertyDialog_FormClosed);
-            this.Load += new System.EventHandler(this.PropertyDialog_Load);
+            this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.OptionDialog_FormClosed);
+            this.Load += new System.EventHandler(this.OptionDialog_Load);
             this.gbGuidLine.ResumeLayout(false);
             this.gbGuidLine.PerformLayout();
             ((System.ComponentModel.ISupportInitialize)(this.udGuideLineThickness)).EndInit();

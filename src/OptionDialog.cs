@@ -18,11 +18,11 @@ namespace TextViewer
             // InitializeComponent creates the picture box.
             pbHowToUSe.Image = (Image)rmLocal.GetObject("help");
 
-            String strDefalut = rmLocal.GetString("strDefault");
+            String strDefault = rmLocal.GetString("strDefault");
             // The system default encoding is added first under a localized name. It appears again
             // in the GetEncodings list, so matching by code page in ResetSetting picks this first
             // entry.
-            EncodingItem ci = new EncodingItem(Encoding.Default.CodePage, strDefalut);
+            EncodingItem ci = new EncodingItem(Encoding.Default.CodePage, strDefault);
             cbEncoding.Items.Add(ci);
             EncodingInfo[] ecInfo = Encoding.GetEncodings();
             foreach (EncodingInfo ein in ecInfo)
@@ -117,7 +117,7 @@ namespace TextViewer
             this.fLineGap = (float)udLineGap.Value;
         }
 
-        private void PropertyDialog_Load(object sender, EventArgs e)
+        private void OptionDialog_Load(object sender, EventArgs e)
         {
             this.ResetSetting();
 
@@ -128,7 +128,7 @@ namespace TextViewer
         /// (Reset or Escape), which hands back the values the dialog started with, whether or not
         /// btnReset_Click has run yet.
         /// </summary>
-        private void PropertyDialog_FormClosed(object sender, FormClosedEventArgs e)
+        private void OptionDialog_FormClosed(object sender, FormClosedEventArgs e)
         {
             if (this.DialogResult != DialogResult.Cancel)
                 this.ApplySetting();
@@ -172,9 +172,9 @@ namespace TextViewer
             e.DrawFocusRectangle();
 
             CustomPen.PenStyle lps = (CustomPen.PenStyle)cbGuideLineStyle.Items[index];
-            CustomPen lpdKind = new CustomPen(lps, (float)udGuideLineThickness.Value, cdGuideLine.Color);
+            CustomPen itemPen = new CustomPen(lps, (float)udGuideLineThickness.Value, cdGuideLine.Color);
 
-            Pen p = lpdKind.CreatePen();
+            Pen p = itemPen.CreatePen();
             int y = e.Bounds.Top + e.Bounds.Height / 2;
             e.Graphics.DrawLine(p, e.Bounds.Left+ 5, y, e.Bounds.Right - 5, y);
             p.Dispose();
@@ -253,8 +253,7 @@ namespace TextViewer
 
         private void lblPreview_Paint(object sender, PaintEventArgs e)
         {
-            StringFormat sf;
-            sf = new StringFormat(StringFormatFlags.MeasureTrailingSpaces | StringFormatFlags.NoClip);
+            StringFormat sf = new StringFormat(StringFormatFlags.MeasureTrailingSpaces | StringFormatFlags.NoClip);
             sf.Alignment = StringAlignment.Near;
             sf.LineAlignment = StringAlignment.Center;
 
