@@ -14,7 +14,7 @@ namespace TextViewer{
 				block = b;
 				idx = i;
 			}
-			internal bool IsValidate(){
+			internal bool IsValid(){
 				if(block == null || idx < 0 || block.length <= idx){
 					return false;
 				}
@@ -28,11 +28,11 @@ namespace TextViewer{
 		private int Factor = 16;
 		private Block header;
 		private Block tail;
-		private class FListEnumerator : IEnumerator<T>{
+		private class Enumerator : IEnumerator<T>{
 			private int updateNum;
 			private LinkedBlockList<T> list;
 			private Address addr;
-			internal FListEnumerator(LinkedBlockList<T> l){
+			internal Enumerator(LinkedBlockList<T> l){
 				list = l;
 				updateNum = list.updateNum;
 				// idx -1 puts the position before the first element; the first MoveNext makes it
@@ -418,7 +418,7 @@ namespace TextViewer{
 			}
 
 			Address addr = IndexToAddress(index);
-			if(!addr.IsValidate()){
+			if(!addr.IsValid()){
 				throw new IndexOutOfRangeException();
 			}
 
@@ -438,7 +438,7 @@ namespace TextViewer{
 			}
 
 			Address addr = IndexToAddress(index);
-			if(!addr.IsValidate()){
+			if(!addr.IsValid()){
 				throw new IndexOutOfRangeException();
 			}
 
@@ -477,7 +477,7 @@ namespace TextViewer{
 				}
 
 				Address addr = IndexToAddress(index);
-				if(!addr.IsValidate()){
+				if(!addr.IsValid()){
 					throw new IndexOutOfRangeException();
 				}
 
@@ -489,7 +489,7 @@ namespace TextViewer{
 				}
 
 				Address addr = IndexToAddress(index);
-				if(!addr.IsValidate()){
+				if(!addr.IsValid()){
 					throw new IndexOutOfRangeException();
 				}
 
@@ -527,7 +527,7 @@ namespace TextViewer{
 			header.length = 0;
 		}
 		public bool Contains(T item){
-			return IndexOf(item) == -1 ? false : true;
+			return IndexOf(item) != -1;
 		}
 		public void CopyTo(T[] array, int arrayIndex){
 			for(Block cur = header; cur != null; cur = cur.next){
@@ -589,10 +589,10 @@ namespace TextViewer{
 		}
 		private AddrInxCache ai_cache;
 		public IEnumerator<T> GetEnumerator(){
-			return new FListEnumerator(this);
+			return new Enumerator(this);
 		}
 		IEnumerator IEnumerable.GetEnumerator(){
-			return new FListEnumerator(this);
+			return new Enumerator(this);
 		}
 		public int Add(object value){
 			this.Add((T)value);
